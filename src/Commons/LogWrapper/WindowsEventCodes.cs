@@ -1,0 +1,8 @@
+namespace IXVEVO.TouchpointAnalyticsClient.Commons.LogWrapper
+{
+    public enum WindowsEventCodes
+    {
+        TaskAssemblyExeNameEventCode,
+        RuntimeExceptionEventCode
+    }
+}
