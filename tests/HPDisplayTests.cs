@@ -7,6 +7,7 @@ using System.Threading;
 using IXVEVO.TouchpointAnalyticsClient;
 using IXVEVO.TouchpointAnalyticsClient.Commons.MonitorModels;
 using IXVEVO.TouchpointAnalyticsClient.Commons.Objects;
+using IXVEVO.TouchpointAnalyticsClient.DataClasses.HPDisplay;
 using IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -81,6 +82,19 @@ namespace AnalyticsClient.Tests
 
             File.Delete("displays.json");
             Assert.Empty(Collect());
+        }
+
+        [Fact]
+        public void ReadingsThatDifferOnlyInUncomparedValuesHashAlike()
+        {
+            var first = new HPDisplayDataClass { Manufacturer = "ACME", Brightness = 40, RefreshRate = 60 };
+            var second = new HPDisplayDataClass
+            {
+                DateTime = first.DateTime, Manufacturer = "ACME", Brightness = 80, RefreshRate = 75,
+                BacklightHours = 12, CurrrentResolution = "2560x1440"
+            };
+            Assert.Equal(first, second);
+            Assert.Single(new HashSet<HPDisplayDataClass> { first, second });
         }
 
         [Fact]

@@ -166,12 +166,8 @@ namespace IXVEVO.TouchpointAnalyticsClient.DataClasses.HPDisplay
                 hashCode = (hashCode * 397) ^ IsLegacy.GetHashCode();
                 hashCode = (hashCode * 397) ^ IsDdcWorking.GetHashCode();
                 hashCode = (hashCode * 397) ^ DisplayOrientation.GetHashCode();
-                hashCode = (hashCode * 397) ^ RefreshRate.GetHashCode();
-                hashCode = (hashCode * 397) ^ (CurrrentResolution != null ? CurrrentResolution.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ MaximumFrequency.GetHashCode();
                 hashCode = (hashCode * 397) ^ (MaximumResolution != null ? MaximumResolution.GetHashCode() : 0);
-                hashCode = (hashCode * 397) ^ BacklightHours.GetHashCode();
-                hashCode = (hashCode * 397) ^ Brightness.GetHashCode();
                 hashCode = (hashCode * 397) ^ (InputSource != null ? InputSource.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (ColorGamut != null ? ColorGamut.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (ViewingModes != null ? ViewingModes.GetHashCode() : 0);
