@@ -58,7 +58,7 @@ namespace AnalyticsClient.Tests
         {
             return new PnPEntityModel
             {
-                Message = new ManagementBaseObject("{\"ClassGuid\": \"" + classGuid + "\"}"),
+                Message = new ManagementBaseObject(new JObject { ["ClassGuid"] = classGuid }.ToString()),
                 EventType = eventType,
                 EventTime = eventTime
             };
@@ -107,6 +107,7 @@ namespace AnalyticsClient.Tests
             var eventTime = new DateTime(2026, 12, 13, 10, 30, 0);
 
             Assert.Null(monitor.ProcessMessage(Event("removed", KeyboardClass, eventTime)));
+            Assert.Null(monitor.ProcessMessage(Event("removed", null, eventTime)));
             monitor.ProcessMessage(Event("removed", MonitorClass, eventTime));
             Attach();
             monitor.ProcessMessage(Event("removed", MonitorClass, eventTime.AddMinutes(1)));

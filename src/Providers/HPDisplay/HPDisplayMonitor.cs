@@ -35,8 +35,8 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
         /// </summary>
         public override HPDisplayDataClass ProcessMessage(PnPEntityModel message)
         {
-            // A null Message makes the whole expression null, so the event is ignored.
-            if (!_monitorClassGuid.Equals(message.Message?.GetPropertyValue("ClassGuid").ToString()))
+            // A null Message or ClassGuid makes the whole expression null, so the event is ignored.
+            if (!_monitorClassGuid.Equals(message.Message?.GetPropertyValue("ClassGuid")?.ToString()))
             {
                 return null;
             }
