@@ -23,7 +23,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
 
         /// <summary>
         /// Takes a snapshot of the displays the helper reports. A null result counts as none. Any
-        /// exception returns an empty list and discards entries already converted.
+        /// exception is logged and returns an empty list, discarding entries already converted.
         /// </summary>
         public static List<HPDisplayDataClass> CollectConnectedMonitors()
         {
@@ -39,8 +39,9 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
                     resultList.Add(TryConvertDataToDataClass(monitor));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                LOG.Info("Exception while collecting connected displays :: " + ex.Message, ex);
                 return new List<HPDisplayDataClass>();
             }
             return resultList;
