@@ -16,8 +16,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
         private static readonly IEventLog LOGEvent = EventLogManager.GetEventLogWrapper(typeof(HPDisplayCommon));
 
         /// <summary>
-        /// HPDisplayMonitor takes its Name from here, and HPDisplayProvider repeats the same
-        /// literal.
+        /// HPDisplayMonitor and HPDisplayProvider take their Name from here.
         /// </summary>
         public static string Name => "HPDisplay";
 

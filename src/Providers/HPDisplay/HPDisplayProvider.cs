@@ -11,7 +11,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
     public class HPDisplayProvider : Provider
     {
         private static readonly ILog LOG = LogManager.GetLogger(typeof(HPDisplayProvider));
-        public override string Name => "HPDisplay";
+        public override string Name => HPDisplayCommon.Name;
 
         public override Type DataClassType => typeof(HPDisplayDataClass);
 
