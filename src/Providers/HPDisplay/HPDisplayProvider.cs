@@ -23,7 +23,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
         /// the other or the merge.
         /// </summary>
         public override void CollectNewDataClasses(ProviderStateFile providerStateFile,
-            IDataClassCollector dataClassColector)
+            IDataClassCollector dataClassCollector)
         {
             LOG.Info("Trying to get current connected external displays");
             List<HPDisplayDataClass> currentDisplays;
@@ -53,7 +53,7 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
             // its captured events.
             HPDisplayCommon.SaveBaseLine(currentDisplays);
             LOG.Info($"Found currently connected: #{currentDisplays.Count}; hot-plugged: #{capturedDisplays.Count}");
-            MergeAndCollectDataclasses(currentDisplays, capturedDisplays, providerStateFile, dataClassColector, false);
+            MergeAndCollectDataclasses(currentDisplays, capturedDisplays, providerStateFile, dataClassCollector, false);
         }
     }
 }
