@@ -5,7 +5,6 @@ using IXVEVO.TouchpointAnalyticsClient.Commons.EventMonitor;
 using IXVEVO.TouchpointAnalyticsClient.Commons.LogWrapper;
 using IXVEVO.TouchpointAnalyticsClient.Commons.MonitorModels;
 using IXVEVO.TouchpointAnalyticsClient.Commons.Objects;
-using IXVEVO.TouchpointAnalyticsClient.Commons.Wrapper;
 using IXVEVO.TouchpointAnalyticsClient.DataClasses.HPDisplay;
 // ReSharper disable InconsistentNaming
 
@@ -14,7 +13,6 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
     public class HPDisplayMonitor : PnPEntitySubscriber<HPDisplayDataClass>
     {
         private static readonly ILog LOG = LogManager.GetLogger(typeof(HPDisplayMonitor));
-        private static readonly IEventLog _eventLog = EventLogManager.GetEventLogWrapper(typeof(HPDisplayMonitor));
 
         /// <summary>
         /// Compared with ordinal, case-sensitive string equality, so the event's ClassGuid must
