@@ -39,17 +39,15 @@ namespace IXVEVO.TouchpointAnalyticsClient.Providers.HPDisplay
                 return null;
             }
 
-            var now = HPDisplayCommon.CollectConnectedMonitors() ?? new List<HPDisplayDataClass>(0);
+            var now = HPDisplayCommon.CollectConnectedMonitors();
 
             // Any event type other than "detected" first records the displays that have gone.
             if (message.EventType != "detected")
             {
                 // Example: baseline {A, B}, captured {B, C} and now {A} give the union {A, B, C}
                 // and missing {B, C}, all matched by ID.
-                var missingDisplays = _baseLine.Union(_capturedEvents, HPDisplayDataClass.IDComparer)?.ToList() ??
-                                      new List<HPDisplayDataClass>(0);
-                var unPlugged = missingDisplays.Except(now, HPDisplayDataClass.IDComparer)?.ToList() ??
-                                      new List<HPDisplayDataClass>(0);
+                var missingDisplays = _baseLine.Union(_capturedEvents, HPDisplayDataClass.IDComparer).ToList();
+                var unPlugged = missingDisplays.Except(now, HPDisplayDataClass.IDComparer).ToList();
                 LOG.Info($"Found {unPlugged.Count} missing display(s)");
                 foreach (var display in unPlugged)
                 {
